@@ -1,4 +1,4 @@
-using Harmony;
+using HarmonyLib;
 using RimWorld;
 using System;
 using System.Collections.Generic;
@@ -10,6 +10,15 @@ using Verse;
 
 namespace SSDetours
 {
+	[StaticConstructorOnStartup]
+	public static class HarmonyPatches
+	{
+		static HarmonyPatches()
+		{
+			new Harmony("melvibex.ssdetours").PatchAll();
+		}
+	}
+
 	[HarmonyPatch(typeof(IncidentWorker_ShortCircuit))]
 	[HarmonyPatch("TryExecute")]
 	public static class IncidentWorker_SSShortCircuit
