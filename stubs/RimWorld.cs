@@ -114,7 +114,7 @@ namespace RimWorld
 
 	public static class LetterDefOf
 	{
-		public static Def BadNonUrgent = new Def();
+		public static Def BadNonUrgent;
 	}
 
 	public class IncidentParms
