@@ -72,15 +72,15 @@ namespace SSDetours
 			Thing thing = list.RandomElement<CompPower>().parent;
 			if (num > 0f)
 			{
-				float num2 = Mathf.Sqrt(num) * 0.05f;
-				if (num2 > 14.9f)
+				float radius = Mathf.Sqrt(num) * 0.05f;
+				if (radius > 14.9f)
 				{
-					num2 = 14.9f;
+					radius = 14.9f;
 				}
-				GenExplosion.DoExplosion(thing.Position, map, num2, DamageDefOf.Flame, null, null, null, null, null, 0f, 1, false, null, 0f, 1);
-				if (num2 > 3.5f)
+				GenExplosion.DoExplosion(thing.Position, map, radius, DamageDefOf.Flame, null, null, null, null, null, 0f, 1, false, null, 0f, 1);
+				if (radius > 3.5f)
 				{
-					GenExplosion.DoExplosion(thing.Position, map, num2 * 0.3f, DamageDefOf.Bomb, null, null, null, null, null, 0f, 1, false, null, 0f, 1);
+					GenExplosion.DoExplosion(thing.Position, map, radius * 0.3f, DamageDefOf.Bomb, null, null, null, null, null, 0f, 1, false, null, 0f, 1);
 				}
 				if (!thing.Destroyed)
 				{ thing.TakeDamage(new DamageInfo(DamageDefOf.Bomb, 200, -1f, null, null, null, DamageInfo.SourceCategory.ThingOrUnknown));
@@ -89,13 +89,13 @@ namespace SSDetours
 				{
 					stringBuilder.Append("ShortCircuit".Translate("AnElectricalConduit".Translate(), stored.ToString("F0")));
 				}
-				if (num2 > 5f)
+				if (radius > 5f)
 				{
 					stringBuilder.AppendLine();
 					stringBuilder.AppendLine();
 					stringBuilder.Append("ShortCircuitWasLarge".Translate());
 				}
-				if (num2 > 8f)
+				if (radius > 8f)
 				{
 					stringBuilder.AppendLine();
 					stringBuilder.AppendLine();
