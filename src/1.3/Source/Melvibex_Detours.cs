@@ -69,7 +69,7 @@ namespace SSDetours
 			}
 			float stored = num;
 			StringBuilder stringBuilder = new StringBuilder();
-			Thing thing = list.RandomElement<CompPower>().parent;
+			Thing thing = list.RandomElement().parent;
 			if (num > 0f)
 			{
 				float radius = Mathf.Sqrt(num) * 0.05f;
